@@ -71,8 +71,7 @@ public partial class SettingsWindow : Window
         // means "use the general text colour".
         for (int i = 0; i < 4; i++) roleColors[i] = rc[i] ?? "";
         imagePath = settings.BackgroundImage;
-        var wa = System.Windows.SystemParameters.WorkArea;
-        MaxHeight = wa.Height * 0.95; // hochkant: nie über den Bildschirm hinaus (Scrollen möglich)
+        MaxHeight = SystemParameters.WorkArea.Height * 0.95; // hochkant: nie über den Bildschirm hinaus (Scrollen möglich)
 
         FullViewCheck.IsChecked = settings.FullView;
         FpsCheck.IsChecked = settings.ShowFps;
@@ -166,9 +165,8 @@ public partial class SettingsWindow : Window
             var pal = new WrapPanel { Width = 196 };
             foreach (var c in CategoryPalette)
             {
-                var chosen = c;
                 var b = new Border { Width = 26, Height = 26, Margin = new Thickness(3), CornerRadius = new CornerRadius(5, 5, 5, 5),
-                                     BorderThickness = new Thickness(1), BorderBrush = Brushes.Gray, Cursor = System.Windows.Input.Cursors.Hand };
+                                     BorderThickness = new Thickness(1), BorderBrush = Brushes.Gray, Cursor = Cursors.Hand };
                 if (c.Length == 0)
                 {
                     b.SetResourceReference(Border.BackgroundProperty, "AccentBrush");
@@ -185,7 +183,7 @@ public partial class SettingsWindow : Window
                 {
                     // The empty entry removes the override, so the swatch falls back to the accent
                     // colour; any other entry stores its hex under the category name.
-                    if (chosen.Length == 0) catColors.Remove(name); else catColors[name] = chosen;
+                    if (c.Length == 0) catColors.Remove(name); else catColors[name] = c;
                     if (catColors.TryGetValue(name, out var h) && App.TryParseColor(h, out var nc))
                         swatch.Background = new SolidColorBrush(nc);
                     else swatch.SetResourceReference(Border.BackgroundProperty, "AccentBrush");
@@ -213,7 +211,7 @@ public partial class SettingsWindow : Window
             {
                 Width = 30, Height = 30, Margin = new Thickness(0, 0, 8, 4),
                 CornerRadius = new CornerRadius(6), BorderThickness = new Thickness(2),
-                Background = new SolidColorBrush(color), Cursor = System.Windows.Input.Cursors.Hand,
+                Background = new SolidColorBrush(color), Cursor = Cursors.Hand,
                 ToolTip = hex, Tag = hex
             };
             swatch.MouseLeftButtonDown += (_, _) => SetColor(isBackground, hex);
@@ -230,7 +228,7 @@ public partial class SettingsWindow : Window
             {
                 Width = 30, Height = 30, Margin = new Thickness(0, 0, 8, 4),
                 CornerRadius = new CornerRadius(6), BorderThickness = new Thickness(2),
-                Cursor = System.Windows.Input.Cursors.Hand, Tag = hex
+                Cursor = Cursors.Hand, Tag = hex
             };
             if (hex.Length == 0)
             {
@@ -287,7 +285,7 @@ public partial class SettingsWindow : Window
                 {
                     Width = 26, Height = 26, Margin = new Thickness(0, 0, 6, 4),
                     CornerRadius = new CornerRadius(6), BorderThickness = new Thickness(2),
-                    Cursor = System.Windows.Input.Cursors.Hand, Tag = preset
+                    Cursor = Cursors.Hand, Tag = preset
                 };
                 if (preset.Length == 0)
                 {
@@ -342,7 +340,7 @@ public partial class SettingsWindow : Window
             {
                 Width = 26, Height = 26, Margin = new Thickness(0, 0, 6, 4),
                 CornerRadius = new CornerRadius(6), BorderThickness = new Thickness(2),
-                Cursor = System.Windows.Input.Cursors.Hand, Tag = preset
+                Cursor = Cursors.Hand, Tag = preset
             };
             if (preset.Length == 0)
             {
@@ -396,7 +394,7 @@ public partial class SettingsWindow : Window
             {
                 Width = 26, Height = 26, Margin = new Thickness(0, 0, 6, 4),
                 CornerRadius = new CornerRadius(6), BorderThickness = new Thickness(2),
-                Cursor = System.Windows.Input.Cursors.Hand, Tag = preset
+                Cursor = Cursors.Hand, Tag = preset
             };
             if (preset.Length == 0)
             {
